@@ -450,16 +450,27 @@ public class Scene4 : MonoBehaviour
 	
 	public void screenshot()
 	{
+		thisAudio.Play ();
+		capimage ();
+		StartCoroutine (openfolder ());
 	}
 	
 	public void facebookshare()
 	{
+		capimage ();
+		Application.OpenURL ("https://www.facebook.com/sharer/sharer.php?u=" + Uri.EscapeDataString ("https://play.google.com/store/apps/developer?id=ObraLio"));
 	}
 	public void capimage()
 	{
+		picCount++;
+		imageStr = System.IO.Path.Combine (Application.persistentDataPath, "cupcake" + picCount + ".png");
+		Handheld.StartActivityIndicator ();
+		isCaptureStarted = true;
+		SaveScreenshot (imageStr);
 	}
 	public void SaveScreenshot(string filePath)
 	{
+		Application.CaptureScreenshot (filePath);
 	}
 	/// <summary>
 	/// Opens the app's data folder two seconds after the coroutine starts.

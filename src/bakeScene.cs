@@ -119,7 +119,7 @@ public class bakeScene : MonoBehaviour {
     public void backBtn()
     {
         thisAudio.Play();
-        Application.LoadLevel(3);
+        Application.LoadLevel(2);
     }
 
     ///// Next Button

@@ -118,9 +118,8 @@ public class makingScript : MonoBehaviour
         yield return new WaitForSeconds(delay);
         items[count].SetActive(false);
         emitSpark();
-        // count is still below items.Length here, but after the increment it can equal it, so
-        // items[count] below relies on the array being long enough.
-        if (count < items.Length)
+        // Moves on only while an item is left after this one; once the last has landed, next shows.
+        if (count < items.Length - 1)
         {
             // With flavour 1 the step at index 5 is skipped: from 4 the count jumps straight to 6.
             if (count == 4 && GameManager.Instance.selectedFlavour == 1)
@@ -129,11 +128,9 @@ public class makingScript : MonoBehaviour
             Debug.Log("count" + count);
             addDrag(items[count]);
             blinking(items[count]);
-            // isCollide stays true at index 6, so the Update bowl check never fires for that item
-            // again.
+            isCollide = false;
             if (count != 6)
             {
-                isCollide = false;
                 if (count == 5)
                 {
                     // Slides the index 5 item along x so it starts in its place on screen.
@@ -141,6 +138,11 @@ public class makingScript : MonoBehaviour
                 }
             }
             else { Debug.Log("inside dryer"); iTween.MoveTo(items[count], iTween.Hash("x", 2.449061f, "islocal", true)); }
+        }
+        else
+        {
+            GameObject.Find("next").GetComponent<tk2dButton>().enabled = true;
+            GameObject.Find("next").GetComponent<MeshRenderer>().enabled = true;
         }
         // Pushes the salt particles behind the other sprites once each step ends.
         GameObject.Find("saltParticle").GetComponent<ParticleSystemRenderer>().sortingOrder = -20;
