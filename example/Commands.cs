@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -80,7 +79,7 @@ public static class Commands
             return;
         }
         MonoBehaviour receiver = Engine.All().Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>())
-            .FirstOrDefault(b => b.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Any(m => m.Name == method));
+            .FirstOrDefault(b => Engine.Find(b.GetType(), method, value == null ? 0 : 1) != null);
         if (receiver == null)
         {
             Console.WriteLine("nothing in this level answers " + method);

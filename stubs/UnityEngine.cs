@@ -40,7 +40,8 @@ namespace UnityEngine
                 Send(mouseTarget, "OnMouseUp");
                 mouseTarget = null;
             }
-            foreach (MonoBehaviour b in Behaviours())
+            MonoBehaviour[] behaviours = objects.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray();
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (!b.started && b.isRunning)
                 {
@@ -48,7 +49,7 @@ namespace UnityEngine
                     Call(b, "Start");
                 }
             }
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (b.started && b.isRunning)
                 {
@@ -119,11 +120,6 @@ namespace UnityEngine
             return objects.ToArray();
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours()
-        {
-            return objects.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray();
-        }
-
         static void Send(GameObject target, string message)
         {
             if (target != null)
@@ -135,7 +131,7 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo Find(Type type, string name, int arguments)
+        public static MethodInfo Find(Type type, string name, int arguments)
         {
             for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {

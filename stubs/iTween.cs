@@ -92,6 +92,11 @@ public class iTween : MonoBehaviour
         return args.ContainsKey(key) ? Convert.ToSingle(args[key]) : otherwise;
     }
 
+    bool isLocal
+    {
+        get { return args.ContainsKey("islocal") && (bool)args["islocal"]; }
+    }
+
     Vector3 Value
     {
         get
@@ -104,7 +109,7 @@ public class iTween : MonoBehaviour
             {
                 return transform.eulerAngles;
             }
-            return args.ContainsKey("islocal") && (bool)args["islocal"] ? transform.localPosition : transform.position;
+            return isLocal ? transform.localPosition : transform.position;
         }
         set
         {
@@ -116,7 +121,7 @@ public class iTween : MonoBehaviour
             {
                 transform.eulerAngles = value;
             }
-            else if (args.ContainsKey("islocal") && (bool)args["islocal"])
+            else if (isLocal)
             {
                 transform.localPosition = value;
             }
