@@ -53,7 +53,9 @@ public class Scene4 : MonoBehaviour
         GameObject.Find("cream").GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 0f);
         GameObject.Find("Flavour").GetComponent<tk2dSprite>().SetSprite("incredient" + GameManager.Instance.selectedFlavour);
 
-		// Clears the dump folder left by an earlier run so each visit starts with an empty one.
+		// Clears the dump folder, kept in the app's data folder, left by an earlier run so each
+		// visit starts with an empty one.
+		folder = System.IO.Path.Combine (Application.persistentDataPath, folder);
 		if (System.IO.Directory.Exists (folder))
 		{
 			System.IO.Directory.Delete(folder, true);

@@ -105,6 +105,7 @@ public class JobTests : Session
     {
         Preferences.Instance.LevelUnlock = 1;
         Run("load 4", "click cupBtn btnSelection 1", "click cupItem2 onItemsPress 2", "click creamBtn btnSelection 2", "click creamItem3 onItemsPress 3");
+        Assert.True(Directory.Exists(Path.Combine(data, "frame dumps")));
         Assert.Equal("cup2", Find("CupCover").GetComponent<tk2dSprite>().spriteName);
         Assert.Equal("cream3", Find("cream").GetComponent<tk2dSprite>().spriteName);
         Assert.Equal(1f, Find("cream").GetComponent<tk2dSprite>().color.a);
