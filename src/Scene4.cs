@@ -486,7 +486,6 @@ public class Scene4 : MonoBehaviour
     private void emitSpark()
     {
         GameObject.Find("SPARKLE (2)").GetComponent<AudioSource>().Play();
-        int i = UnityEngine.Random.Range(0, 3);
         GameObject.Find("sparking (1)").GetComponent<ParticleSystem>().Play();
     }
 }

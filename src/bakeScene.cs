@@ -132,7 +132,6 @@ public class bakeScene : MonoBehaviour {
     void emitSpark()
     {
         GameObject.Find("SPARKLE (2)").GetComponent<AudioSource>().Play();
-        int ranNum = Random.Range(0, 3);
         GameObject.Find("sparking (1)").GetComponent<ParticleSystem>().Play();
     }
 }

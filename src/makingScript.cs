@@ -190,7 +190,6 @@ public class makingScript : MonoBehaviour
     private void emitSpark()
     {
         GameObject.Find("SPARKLE (2)").GetComponent<AudioSource>().Play();
-        int i = Random.Range(0, 3);
         GameObject.Find("sparking").GetComponent<ParticleSystem>().Play();
     }
 }
