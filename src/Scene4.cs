@@ -412,13 +412,13 @@ public class Scene4 : MonoBehaviour
 		{
 			isCheese=false;
 			yield return new WaitForSeconds(0.7f);
-			GameObject[] go1 = GameObject.FindGameObjectsWithTag ("cheese");
-			foreach (GameObject enemy in go1) {
-				enemy.transform.localScale = new Vector3 (0f, 0f, 0f);
-				enemy.GetComponent<tk2dSprite> ().Collection = GameObject.Find ("PizzaCheese").GetComponent<tk2dSprite> ().Collection;
-				enemy.GetComponent<tk2dSprite> ().SetSprite ("meltedcheese_03");
-				iTween.ScaleTo (enemy, iTween.Hash ("x", 1f, "y", 1f, "z", 1f, "easeType", iTween.EaseType.linear, "time", 2f));
-				enemy.GetComponent<tk2dSprite> ().SortingOrder = 15;
+			GameObject[] cheeses = GameObject.FindGameObjectsWithTag ("cheese");
+			foreach (GameObject cheese in cheeses) {
+				cheese.transform.localScale = new Vector3 (0f, 0f, 0f);
+				cheese.GetComponent<tk2dSprite> ().Collection = GameObject.Find ("PizzaCheese").GetComponent<tk2dSprite> ().Collection;
+				cheese.GetComponent<tk2dSprite> ().SetSprite ("meltedcheese_03");
+				iTween.ScaleTo (cheese, iTween.Hash ("x", 1f, "y", 1f, "z", 1f, "easeType", iTween.EaseType.linear, "time", 2f));
+				cheese.GetComponent<tk2dSprite> ().SortingOrder = 15;
 			}
 		}
 		
