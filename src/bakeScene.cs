@@ -79,7 +79,7 @@ public class bakeScene : MonoBehaviour {
         GameObject.Find("bakingItem1").GetComponent<tk2dSpriteAnimator>().AnimationCompleted = onAnimationCompleted;
    }
 
-    void onAnimationCompleted(tk2dSpriteAnimator obj1, tk2dSpriteAnimationClip obj2)
+    void onAnimationCompleted(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
     {
         StartCoroutine(openOvenDoor(0.6f));
     }
@@ -108,11 +108,11 @@ public class bakeScene : MonoBehaviour {
         Destroy(obj.GetComponent<Drag>());
         Destroy(obj.GetComponent<BoxCollider>());
     }
-    void blinking(GameObject obj1)
+    void blinking(GameObject obj)
     {
         // Pulses between the current scale and 1.1 every 0.4 seconds to draw the player's
         // attention.
-        iTween.ScaleTo(obj1, iTween.Hash("x", 1.1f, "y", 1.1f, "easeType", iTween.EaseType.linear, "loopType", iTween.LoopType.pingPong, "time", 0.4f));
+        iTween.ScaleTo(obj, iTween.Hash("x", 1.1f, "y", 1.1f, "easeType", iTween.EaseType.linear, "loopType", iTween.LoopType.pingPong, "time", 0.4f));
     }
 
     //// Back Button

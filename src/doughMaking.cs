@@ -21,9 +21,9 @@ public class doughMaking : MonoBehaviour {
 	void Update () {
 	
 	}
-    void blinking(GameObject obj1)
+    void blinking(GameObject obj)
     {
-        iTween.ScaleTo(obj1, iTween.Hash("x", 1.1f, "y", 1.1f, "easeType", iTween.EaseType.linear, "loopType", iTween.LoopType.pingPong, "time", 0.4f));
+        iTween.ScaleTo(obj, iTween.Hash("x", 1.1f, "y", 1.1f, "easeType", iTween.EaseType.linear, "loopType", iTween.LoopType.pingPong, "time", 0.4f));
     }
 
     public void backBtn()

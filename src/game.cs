@@ -87,15 +87,15 @@ public class game : MonoBehaviour {
        Application.OpenURL("https://www.facebook.com/obraLio007/?fref=ts");
    }
 
-   public IEnumerator particleFunc(GameObject particlsysm)
+   public IEnumerator particleFunc(GameObject particles)
    {
-       iTween.MoveTo(particlsysm, iTween.Hash("x", -1.91f, "y", -6.83f, "time", 1f,"easeType", "linear")); // - x,  -y
+       iTween.MoveTo(particles, iTween.Hash("x", -1.91f, "y", -6.83f, "time", 1f,"easeType", "linear")); // - x,  -y
        // Each wait is 0.1 seconds longer than its 1 second move, so one leg ends before the next
        // starts.
        yield return new WaitForSeconds(1.1f);
-       iTween.MoveTo(particlsysm, iTween.Hash("x", 5.53f, "y", 0.61f, "time", 1f, "easeType", "linear")); // + x,  +y
+       iTween.MoveTo(particles, iTween.Hash("x", 5.53f, "y", 0.61f, "time", 1f, "easeType", "linear")); // + x,  +y
        yield return new WaitForSeconds(1.1f);
-       iTween.MoveTo(particlsysm, iTween.Hash("x", -1.91f, "y", -6.83f, "time", 1f, "easeType", "linear"));
+       iTween.MoveTo(particles, iTween.Hash("x", -1.91f, "y", -6.83f, "time", 1f, "easeType", "linear"));
    }
 
 }

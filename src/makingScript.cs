@@ -102,7 +102,7 @@ public class makingScript : MonoBehaviour
         obj.GetComponent<tk2dSpriteAnimator>().AnimationCompleted = onAnimationCompleted;
     }
 
-    private void onAnimationCompleted(tk2dSpriteAnimator obj1, tk2dSpriteAnimationClip obj2)
+    private void onAnimationCompleted(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
     {
 
         // Looks up bowlItem by the current count, so the scene needs a bowlItem object for each
@@ -163,11 +163,11 @@ public class makingScript : MonoBehaviour
 
     }
 
-    private void blinking(GameObject obj1)
+    private void blinking(GameObject obj)
     {
         // Ping-pongs between normal size and 1.1x every 0.4s to show which item to drag next;
         // removed only by iTween.Stop when it lands.
-        iTween.ScaleTo(obj1, iTween.Hash("x", 1.1f, "y", 1.1f, "easeType", iTween.EaseType.linear, "loopType", iTween.LoopType.pingPong, "time", 0.4f));
+        iTween.ScaleTo(obj, iTween.Hash("x", 1.1f, "y", 1.1f, "easeType", iTween.EaseType.linear, "loopType", iTween.LoopType.pingPong, "time", 0.4f));
 
     }
 
