@@ -414,7 +414,7 @@ public class Scene4 : MonoBehaviour
 			yield return new WaitForSeconds(0.7f);
 			GameObject[] cheeses = GameObject.FindGameObjectsWithTag ("cheese");
 			foreach (GameObject cheese in cheeses) {
-				cheese.transform.localScale = new Vector3 (0f, 0f, 0f);
+				cheese.transform.localScale = Vector3.zero;
 				cheese.GetComponent<tk2dSprite> ().Collection = GameObject.Find ("PizzaCheese").GetComponent<tk2dSprite> ().Collection;
 				cheese.GetComponent<tk2dSprite> ().SetSprite ("meltedcheese_03");
 				iTween.ScaleTo (cheese, iTween.Hash ("x", 1f, "y", 1f, "z", 1f, "easeType", iTween.EaseType.linear, "time", 2f));

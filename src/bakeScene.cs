@@ -99,7 +99,7 @@ public class bakeScene : MonoBehaviour {
     {
         obj.AddComponent<Drag>();
         // Recentres the collider, so the bounds tested in Update sit on the object's own origin.
-        obj.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0);
+        obj.GetComponent<BoxCollider>().center = Vector3.zero;
     }
 
     void removeDrag(GameObject obj)

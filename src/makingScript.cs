@@ -152,7 +152,7 @@ public class makingScript : MonoBehaviour
     {
         obj.AddComponent<Drag>();
         // Recentres the collider so the area that can be dragged matches the sprite.
-        obj.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0);
+        obj.GetComponent<BoxCollider>().center = Vector3.zero;
 
     }
 
